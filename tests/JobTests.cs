@@ -55,7 +55,7 @@ public class JobTests {
 	[Fact]
 	public void InstructionsScrollWithinTheDocs() {
 		Game.Load(0) ;
-		Game.Play("click 319 359; point 600 400; scroll 100") ;
+		Game.Play("click 319 359; point 600 400; scroll 100; wait") ;
 		Assert.True(Game.Drawn("DrawTexture docs (390, 60, 500, 1916)")) ;
 		Game.Play("scroll 5000") ;
 		Assert.True(Game.Drawn("DrawTexture docs (390, -1326, 500, 1916)")) ;
