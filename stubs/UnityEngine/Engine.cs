@@ -48,7 +48,7 @@ public static class Engine {
 
 	static void Send(string message, bool gui = false) {
 		foreach(var s in Live<MonoBehaviour>().ToList()){
-			if(!s.started || !s.enabled || s.destroyed) continue ;
+			if(!s.started || !s.enabled) continue ;
 			if(gui) GUI.Reset() ;
 			Call(s, message) ;
 		}

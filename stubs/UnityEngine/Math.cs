@@ -115,7 +115,10 @@ public struct Quaternion {
 			wa = MathF.Sin(wa * angle) / MathF.Sin(angle) ;
 			wb = MathF.Sin(wb * angle) / MathF.Sin(angle) ;
 		}
-		var q = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb) ;
+		return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb)) ;
+	}
+
+	static Quaternion Normalize(Quaternion q) {
 		float n = MathF.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w) ;
 		return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n) ;
 	}
@@ -130,7 +133,7 @@ public struct Quaternion {
 			return Axis(axis.normalized, 180) ;
 		}
 		var c = Vector3.Cross(a, b) ;
-		return Slerp(identity, new Quaternion(c.x, c.y, c.z, 1 + dot), 1) ;
+		return Normalize(new Quaternion(c.x, c.y, c.z, 1 + dot)) ;
 	}
 }
 
