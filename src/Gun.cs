@@ -77,7 +77,7 @@ public class Gun : MonoBehaviour {
 
 		// Range drops from 7 by 50 per second, reaching zero in about 0.14 seconds.
 		if(lightEffect.enabled) lightEffect.range = Mathf.MoveTowards( lightEffect.range, 0, Time.deltaTime*50) ;
-		else if( lightEffect.range == 0 ) lightEffect.enabled = false ;
+		if( lightEffect.range == 0 ) lightEffect.enabled = false ;
 		
 	}
 

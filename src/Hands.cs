@@ -96,6 +96,7 @@ public class Hands : MonoBehaviour {
 			// Run.
 			wigglePercent = 0
 			 ;
+			gunController.shoot = false ;
 			handAdjustment = Vector2.zero + Vector2.right*15 ;
 
 			handsBase.localRotation = Quaternion.Slerp( handsBase.localRotation , Quaternion.Euler(Vector3.zero + Vector3.right*15) , Time.deltaTime*3 );

@@ -21,6 +21,12 @@ public class StateManager : MonoBehaviour {
 		}
 	}
 
+	public void OnDestroy () {
+		foreach(ToggleState state in s){
+			states.Remove( state ) ;
+		}
+	}
+
 	/// <summary>
 	/// True on an empty list.
 	/// </summary>

@@ -75,6 +75,8 @@ public class JobTests {
 		Assert.False(StateManager.Get("menu")) ;
 		Assert.False(Game.Drawn("Button \"Play\"")) ;
 		Assert.Contains("sound shot", Game.Play("press Fire1")) ;
+		Game.Play("press escape; wait; click 319 200; click 667 438; wait") ;
+		Assert.Equal(2, StateManager.states.Count) ;
 	}
 
 	[Fact]
@@ -108,7 +110,9 @@ public class JobTests {
 		Assert.Equal(11, Engine.screen.Count(line => line.StartsWith("DrawTexture bullet "))) ;
 		var target = GameObject.Find("Target").transform ;
 		Assert.Equal(99, target.GetComponent<Health>().current) ;
-		Game.Play("wait 2390") ;
+		Game.Play("axis Vertical 1; wait 10; axis Vertical 0") ;
+		Assert.Equal(11, gun.ammo) ;
+		Game.Play("wait 2380") ;
 		Assert.NotNull(target.FindChild("Decal(Clone)")) ;
 		Game.Play("wait 20") ;
 		Assert.Null(target.FindChild("Decal(Clone)")) ;
@@ -226,7 +230,7 @@ public class JobTests {
 		Game.Picture(Path.Combine(folder, "images", "tall.bmp"), 60, 80) ;
 		File.WriteAllText(Path.Combine(folder, "images", "notes.txt"), "") ;
 		Game.Load(1, folder + "/Data") ;
-		Game.Play(Game.Turn(-90) + "press Fire2; wait 60; press Fire1; axis Vertical 1; wait; axis Vertical 0; wait") ;
+		Game.Play(Game.Turn(-90) + "wait 30; press Fire2; wait 60; press Fire1; axis Vertical 1; wait; axis Vertical 0; wait") ;
 		var picture = GameObject.Find("Picture").transform ;
 		Assert.NotNull(picture.FindChild("Decal(Clone)")) ;
 		Game.Play(Game.Turn(-112.5f) + "press Fire1; wait 20") ;

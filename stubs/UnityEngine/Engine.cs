@@ -56,10 +56,11 @@ public static class Engine {
 
 	static void Kill(Object obj) {
 		obj.destroyed = true ;
+		if(obj is MonoBehaviour m) Call(m, "OnDestroy") ;
 		if(obj is Component c) c.gameObject.components.Remove(c) ;
 		if(!(obj is GameObject g)) return ;
 		foreach(Transform child in g.transform) Kill(child.gameObject) ;
-		foreach(var k in g.components) k.destroyed = true ;
+		foreach(var k in g.components.ToArray()) Kill(k) ;
 		g.transform.Attach(null) ;
 		objects.Remove(g) ;
 	}
