@@ -71,7 +71,7 @@ public class Hands : MonoBehaviour {
 				reloading = false ;
 				// Refill only after the reload animation ends; until then aiming is blocked and
 				// the hands stay lowered.
-				gunController.ammo = gunController.ammo = 12 ;
+				gunController.ammo = 12 ;
 			}
 		}
 		// Runs right after the block above, so an empty gun starts reloading the frame its ammo
@@ -94,8 +94,7 @@ public class Hands : MonoBehaviour {
 
 			// While walking, held-breath steadiness resets to none; it recovers at the bottom of
 			// Run.
-			wigglePercent = 0
-			 ;
+			wigglePercent = 0 ;
 			gunController.shoot = false ;
 			handAdjustment = Vector2.zero + Vector2.right*15 ;
 
@@ -214,7 +213,7 @@ public class Hands : MonoBehaviour {
 	    lastTime = Time.time ;
 
 	    // Wraps the phase back by one full turn once it passes 360 degrees.
-	    if(57.29578f*wiggleTime > 360) wiggleTime -= 2*3.1415926535898f ;
+	    if(Mathf.Rad2Deg*wiggleTime > 360) wiggleTime -= 2*Mathf.PI ;
 		
 		var xWiggle = Mathf.Sin( wiggleTime*speed ) ;
 

@@ -165,7 +165,7 @@ public struct Ray {
 
 public static class Mathf {
 
-	public const float Infinity = float.PositiveInfinity, Deg2Rad = MathF.PI / 180, Rad2Deg = 180 / MathF.PI ;
+	public const float Infinity = float.PositiveInfinity, PI = MathF.PI, Deg2Rad = PI / 180, Rad2Deg = 1 / Deg2Rad ;
 
 	public static float Sin(float f) { return MathF.Sin(f) ; }
 	public static float Abs(float f) { return MathF.Abs(f) ; }
