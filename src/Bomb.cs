@@ -33,7 +33,7 @@
                         }
                     // Health objects in range, including the player, take 10 damage, which can set
                     // off chained bombs.
-                    if((bool)(Health)col.gameObject.GetComponent(typeof(Health)))
+                    if(col.gameObject.GetComponent(typeof(Health)))
                         ((Health)col.gameObject.GetComponent(typeof(Health))).Damage(10);
                 }
                 Instantiate(this.explosion, this.transform.position, Quaternion.identity);

@@ -74,7 +74,7 @@
                 GUI.skin = gSKin;
                 // All menu rectangles are in a 1280x720 space; this matrix stretches them to the
                 // real screen, e.g. 1920x1080 scales both axes by 1.5.
-                GUI.matrix = Matrix4x4.TRS(new Vector3(0f, 0f, 0f), Quaternion.identity, new Vector3((float)(Screen.width / 1280f), (float)(Screen.height / 720f), (float)1));
+                GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(Screen.width / 1280f, Screen.height / 720f, 1f));
                 GUI.DrawTexture(new Rect(0, 0, 1280, 720), this.bg, ScaleMode.StretchToFill);
                 GUI.DrawTexture(new Rect(604, 304, 676, 416), this.pistol, ScaleMode.StretchToFill);
                 var currentState = this.menustate;

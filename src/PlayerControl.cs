@@ -124,15 +124,15 @@
                     if(Physics.Raycast(pov.position, Camera.main.transform.forward, out crosshairHit, 2f, mask)) {
                         // Toggle buttons react only on the press frame; repeater buttons below
                         // react every frame Fire1 is held.
-                        if(Input.GetButtonDown("Fire1") && (bool)(ToggleButton)crosshairHit.transform.gameObject.GetComponent(typeof(ToggleButton))) {
+                        if(Input.GetButtonDown("Fire1") && crosshairHit.transform.gameObject.GetComponent(typeof(ToggleButton))) {
                             ToggleButton m = (ToggleButton)crosshairHit.transform.gameObject.GetComponent(typeof(ToggleButton));
                             m.Press();
                         }
-                        if(Input.GetButton("Fire1") && (bool)(RepeaterButton)crosshairHit.transform.gameObject.GetComponent(typeof(RepeaterButton))) {
+                        if(Input.GetButton("Fire1") && crosshairHit.transform.gameObject.GetComponent(typeof(RepeaterButton))) {
                             RepeaterButton n = (RepeaterButton)crosshairHit.transform.gameObject.GetComponent(typeof(RepeaterButton));
                             n.Press();
                         }
-                        if((bool)(AmmoBox)crosshairHit.transform.gameObject.GetComponent(typeof(AmmoBox))) {
+                        if(crosshairHit.transform.gameObject.GetComponent(typeof(AmmoBox))) {
                             AmmoBox o = (AmmoBox)crosshairHit.transform.gameObject.GetComponent(typeof(AmmoBox));
                             // Looking at an ammo box within 2 units keeps it open for another half
                             // second.
