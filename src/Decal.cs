@@ -8,10 +8,8 @@ public class Decal : MonoBehaviour {
 
 
 		// Random spin around the surface normal so repeated marks do not look identical.
-		var rnd = Random.Range(-90,90);
-
 		var rotation = transform.localEulerAngles ;
-		rotation.y = rnd ;
+		rotation.y = Random.Range(-90,90) ;
 
 		transform.localEulerAngles = rotation ;
 

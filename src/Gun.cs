@@ -37,10 +37,8 @@ public class Gun : MonoBehaviour {
 				lightEffect.enabled = true ;
 				lightEffect.range = 7 ;
 				AudioSource.PlayClipAtPoint(shootSound , transform.position);
-				var num = Random.Range(0,360);
-				
 				var temp = muzzleFlash.localEulerAngles;
-				temp.y = num ;
+				temp.y = Random.Range(0,360) ;
 				muzzleFlash.localEulerAngles = temp;
 				
 				// Flash stays visible for 0.05 seconds.

@@ -77,14 +77,13 @@
                 GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(Screen.width / 1280f, Screen.height / 720f, 1f));
                 GUI.DrawTexture(new Rect(0, 0, 1280, 720), this.bg, ScaleMode.StretchToFill);
                 GUI.DrawTexture(new Rect(604, 304, 676, 416), this.pistol, ScaleMode.StretchToFill);
-                var currentState = this.menustate;
-                if((currentState == 0)) {
+                if(this.menustate == 0) {
                     this.MainMenu();
-                } else if((currentState == 1)) {
+                } else if(this.menustate == 1) {
                     this.Play();
-                } else if((currentState == 2)) {
+                } else if(this.menustate == 2) {
                     this.Options();
-                } else if((currentState == 3)) {
+                } else if(this.menustate == 3) {
                     this.Instructions();
                 }
             }
@@ -112,8 +111,6 @@
         }
         
         public virtual void Options() {
-            // Reference value for the toggle: checked gives -1 (inverted), unchecked gives 1.
-            bool temp = true;
             GUI.BeginGroup(new Rect(340, 145, 600, 460));
             GUI.DrawTexture(new Rect(0, 0, 600, 460), this.menuContainer, ScaleMode.StretchToFill);
             GUI.Label(new Rect(20, 50, 100, 20), "Sensitivity:");
@@ -131,8 +128,8 @@
             // Preferences are written every GUI event while this page is open, so PlayerControl
             // picks up changes on its next Update.
             PlayerPrefs.SetFloat("Sensitivity", sensitivity);
-            int tempInt = (invertbool != temp ? 1 : -1);
-            PlayerPrefs.SetInt("Invert", tempInt);
+            // A checked toggle gives -1 (inverted), unchecked gives 1.
+            PlayerPrefs.SetInt("Invert", invertbool ? -1 : 1);
             GUI.EndGroup();
             if(GUI.Button(new Rect(340, 620, 338, 64), "Back")) {
                 this.menustate = 0;

@@ -118,7 +118,6 @@
                     sensitivity = 1;
                 else if(okayToWork) {
                     RaycastHit crosshairHit;
-                    crosshairHit = default(RaycastHit);
                     // -257 is every layer except layer 8, so both rays ignore that layer.
                     int mask = -257;
                     if(Physics.Raycast(pov.position, Camera.main.transform.forward, out crosshairHit, 2f, mask)) {
@@ -171,7 +170,7 @@
             povAngles.x = camPitch;
             pov.localEulerAngles = povAngles;
             int layerMask = -257;
-            RaycastHit hit = default(RaycastHit);
+            RaycastHit hit;
             if(Physics.Raycast(pov.position, Camera.main.transform.forward, out hit, Mathf.Infinity, layerMask)) {
                 // Objects on layer 10 must be named with an integer that indexes targetAreas; any
                 // other name makes int.Parse throw.
@@ -229,8 +228,7 @@
         {
             // Escape is ignored while a dialog is open.
             if(Input.GetKeyDown("escape") && !(StateManager.Get("dialog"))) {
-                bool menuOpen = StateManager.Get("menu");
-                StateManager.Set("menu", !menuOpen);
+                StateManager.Set("menu", !StateManager.Get("menu"));
             }
         }
     }

@@ -10,14 +10,13 @@
         /// Spawns one marker copy that then follows whatever the mouse ray hits.
         /// </summary>
         public virtual void Start() {
-            GameObject temp = (GameObject)Instantiate(this.obj, this.transform.position, Quaternion.identity);
-            this.trans = temp.transform;
+            this.trans = ((GameObject)Instantiate(this.obj, this.transform.position, Quaternion.identity)).transform;
         }
         
         public virtual void Update() {
             // The ray length is unlimited; when nothing is hit the marker keeps its last position.
             Ray ray = Camera.main.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 1f));
-            RaycastHit rch = default(RaycastHit);
+            RaycastHit rch;
             if(Physics.Raycast(ray, out rch, Mathf.Infinity)) {
                 this.trans.position = rch.point;
             }

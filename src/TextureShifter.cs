@@ -108,8 +108,7 @@ public class TextureShifter : MonoBehaviour {
 		// Set before loading so the LateUpdate check does not start a second coroutine while this
 		// one is still yielding.
 		lastPath = path ;
-		List<string> flist = new List<string>( Directory.GetFiles(path) ) ;
-		fileList = flist ;
+		fileList = new List<string>( Directory.GetFiles(path) ) ;
 
 		foreach(string file in fileList){
 			
