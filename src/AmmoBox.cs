@@ -6,10 +6,10 @@
         
         public float openWeight;
         
-        private Animator mec;
+        private Animator animator;
         
         public virtual void Start() {
-            this.mec = (Animator)this.gameObject.GetComponent(typeof(Animator));
+            this.animator = (Animator)this.gameObject.GetComponent(typeof(Animator));
         }
         
         public virtual void Update() {

@@ -8,7 +8,7 @@
         
         private Health health;
         
-        private bool exploaded = false;
+        private bool exploded = false;
         
         public virtual void Start() {
             this.health = (Health)this.gameObject.GetComponent(typeof(Health));
@@ -17,8 +17,8 @@
         public virtual void Update() {
             // The flag keeps the blast from running twice before Destroy takes effect at the end
             // of the frame.
-            if((this.health.current == 0) && !(this.exploaded)) {
-                this.exploaded = true;
+            if((this.health.current == 0) && !(this.exploded)) {
+                this.exploded = true;
                 Collider[] colliders = Physics.OverlapSphere(this.transform.position, 5f);
                 foreach( Collider col in colliders ) {
                     if(col.rigidbody && col.tag != "Player")

@@ -61,9 +61,9 @@ public class Gun : MonoBehaviour {
 					if(hit.transform.gameObject.GetComponent<Health>()) hit.transform.gameObject.GetComponent<Health>().Damage(1) ;
 									
 					// Pushed 1/50 off the surface along the normal to avoid flickering against it.
-					GameObject decalo = Instantiate( decal , hit.point + hit.normal/50 , Quaternion.FromToRotation( Vector3.up , hit.normal ) ) as GameObject;
+					GameObject decalObject = Instantiate( decal , hit.point + hit.normal/50 , Quaternion.FromToRotation( Vector3.up , hit.normal ) ) as GameObject;
 					// Parented so the mark follows the hit object when it moves.
-					decalo.transform.parent = hit.transform ;
+					decalObject.transform.parent = hit.transform ;
 				}
 				
 			}

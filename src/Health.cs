@@ -20,13 +20,13 @@
         /// Damage and Heal both take the absolute value, so a negative amount never reverses them;
         /// the result is clamped to min..max, so e.g. 10 damage at 5 leaves min.
         /// </summary>
-        public virtual void Damage(int dam) {
-            this.current -= Mathf.Abs(dam);
+        public virtual void Damage(int amount) {
+            this.current -= Mathf.Abs(amount);
             this.current = Mathf.Clamp(this.current, min, max);
         }
         
-        public virtual void Heal(int he) {
-            this.current += Mathf.Abs(he);
+        public virtual void Heal(int amount) {
+            this.current += Mathf.Abs(amount);
             this.current = Mathf.Clamp(this.current, min, max);
         }
     }

@@ -20,8 +20,8 @@
         public virtual void FixedUpdate() {
             if(!(this.stop)) {
                 int num = 0;
-                foreach(Rigidbody l in objects) {
-                    if((l && l.isKinematic))
+                foreach(Rigidbody body in objects) {
+                    if((body && body.isKinematic))
                         num ++;
                 }
                 // Once that count drops to minObjects or fewer, this object is released once to

@@ -124,18 +124,18 @@
                         // Toggle buttons react only on the press frame; repeater buttons below
                         // react every frame Fire1 is held.
                         if(Input.GetButtonDown("Fire1") && crosshairHit.transform.gameObject.GetComponent(typeof(ToggleButton))) {
-                            ToggleButton m = (ToggleButton)crosshairHit.transform.gameObject.GetComponent(typeof(ToggleButton));
-                            m.Press();
+                            ToggleButton toggleButton = (ToggleButton)crosshairHit.transform.gameObject.GetComponent(typeof(ToggleButton));
+                            toggleButton.Press();
                         }
                         if(Input.GetButton("Fire1") && crosshairHit.transform.gameObject.GetComponent(typeof(RepeaterButton))) {
-                            RepeaterButton n = (RepeaterButton)crosshairHit.transform.gameObject.GetComponent(typeof(RepeaterButton));
-                            n.Press();
+                            RepeaterButton repeaterButton = (RepeaterButton)crosshairHit.transform.gameObject.GetComponent(typeof(RepeaterButton));
+                            repeaterButton.Press();
                         }
                         if(crosshairHit.transform.gameObject.GetComponent(typeof(AmmoBox))) {
-                            AmmoBox o = (AmmoBox)crosshairHit.transform.gameObject.GetComponent(typeof(AmmoBox));
+                            AmmoBox ammoBox = (AmmoBox)crosshairHit.transform.gameObject.GetComponent(typeof(AmmoBox));
                             // Looking at an ammo box within 2 units keeps it open for another half
                             // second.
-                            o.openTime = 0.5f;
+                            ammoBox.openTime = 0.5f;
                         }
                     }
                 }
