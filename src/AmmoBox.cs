@@ -15,7 +15,7 @@
         public virtual void Update() {
             // Opening lasts while openTime is positive; openWeight moves toward 1 or 0 at one unit
             // per second and scrubs the "open" clip.
-            if((openTime > 0))
+            if(openTime > 0)
                 openWeight = Mathf.MoveTowards(openWeight, 1f, Time.deltaTime);
             else
                 openWeight = Mathf.MoveTowards(openWeight, 0f, Time.deltaTime);

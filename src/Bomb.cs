@@ -17,7 +17,7 @@
         public virtual void Update() {
             // The flag keeps the blast from running twice before Destroy takes effect at the end
             // of the frame.
-            if((this.health.current == 0) && !(this.exploded)) {
+            if(this.health.current == 0 && !this.exploded) {
                 this.exploded = true;
                 Collider[] colliders = Physics.OverlapSphere(this.transform.position, 5f);
                 foreach( Collider col in colliders ) {

@@ -12,7 +12,7 @@
         
         public virtual void Update() {
             // Health is clamped at min, so this fires only when min is 0 and health reaches it.
-            if((this.health.current == 0)) {
+            if(this.health.current == 0) {
                 Instantiate(shatter, this.transform.position, this.transform.rotation);
                 Destroy(this.gameObject);
             }

@@ -57,7 +57,7 @@
             this.sensitivity = PlayerPrefs.GetFloat("Sensitivity");
             invertY = PlayerPrefs.GetInt("Invert");
             // Invert is stored as 1 or -1; a negative value means the toggle shows inverted.
-            invertbool = (invertY >= 0 ? false : true);
+            invertbool = invertY < 0;
         }
         
         public virtual void Update() {
@@ -156,7 +156,7 @@
             }
             // Each thumbnail is 275 wide with an 8-pixel gap, so level i starts at x = 150 +
             // 283*i.
-            for (int i = 0; (i < this.levels.Length); i++) {
+            for (int i = 0; i < this.levels.Length; i++) {
                 this.levels[i].Render((283 * i) + 150, 166, 275, 225, (this.levelSelect == i));
                 // Event.current.mousePosition is in the scaled GUI space, so it matches the
                 // unscaled layout rectangles.

@@ -18,15 +18,15 @@
         /// Counts listed bodies that are still kinematic, treating destroyed ones as gone.
         /// </summary>
         public virtual void FixedUpdate() {
-            if(!(this.stop)) {
+            if(!this.stop) {
                 int num = 0;
                 foreach(Rigidbody body in objects) {
-                    if((body && body.isKinematic))
+                    if(body && body.isKinematic)
                         num ++;
                 }
                 // Once that count drops to minObjects or fewer, this object is released once to
                 // fall with a random spin; stop keeps it from happening again.
-                if((num <= this.minObjects)) {
+                if(num <= this.minObjects) {
                     this.stop = true;
                     this.rigidbody.isKinematic = false;
                     this.rigidbody.AddForce((-Vector3.up / 10f), ForceMode.Acceleration);

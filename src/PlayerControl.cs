@@ -77,13 +77,13 @@
             okayToWork = StateManager.IfAll(false);
             if(okayToWork) {
                 yAxIn = (Input.GetAxis("Mouse Y") + (Input.GetAxisRaw("Joy Y") / 3f)) * invert;
-                zAxIn = ((Input.GetAxis("Mouse X") + (Input.GetAxisRaw("Joy Z") / 3f)));
-                xAxIn = ((Input.GetAxis("Mouse X") + (Input.GetAxisRaw("Joy X") / 3f)));
+                zAxIn = Input.GetAxis("Mouse X") + (Input.GetAxisRaw("Joy Z") / 3f);
+                xAxIn = Input.GetAxis("Mouse X") + (Input.GetAxisRaw("Joy X") / 3f);
                 Screen.lockCursor = true;
             }
             else {
                 Screen.lockCursor = false;
-                xAxIn = (zAxIn = (yAxIn = 0));
+                xAxIn = zAxIn = yAxIn = 0;
             }
             if(Input.GetButton("Fire2"))
                 aiming = true;
@@ -95,12 +95,12 @@
             else
                 Time.timeScale = 1f;
             walkVector = this.transform.TransformDirection(new Vector3(Input.GetAxis("Horizontal"), 0f, Input.GetAxis("Vertical")));
-            if((walkVector != Vector3.zero))
-                walked = (walking = true);
+            if(walkVector != Vector3.zero)
+                walked = walking = true;
             else
                 walking = false;
             // Walking cancels aiming, so aiming only happens while standing still.
-            if((walking && aiming))
+            if(walking && aiming)
                 aiming = false;
             // Horizontal speed is set to 5 units per second while the existing vertical velocity
             // is kept, so gravity and falling still work.
@@ -114,7 +114,7 @@
                 idealFpsRotation = (idealFpsRotation + new Vector3(mouseVector.y, -mouseVector.x, 0f));
                 // Until the player has walked since last aiming, turning uses sensitivity 1 and
                 // button interaction is skipped.
-                if(!(walked))
+                if(!walked)
                     sensitivity = 1;
                 else if(okayToWork) {
                     RaycastHit crosshairHit;
@@ -174,7 +174,7 @@
             if(Physics.Raycast(pov.position, Camera.main.transform.forward, out hit, Mathf.Infinity, layerMask)) {
                 // Objects on layer 10 must be named with an integer that indexes targetAreas; any
                 // other name makes int.Parse throw.
-                if((hit.transform.gameObject.layer == 10))
+                if(hit.transform.gameObject.layer == 10)
                     SwitchToCamera(int.Parse(hit.transform.name));
                 else
                     SwitchToCamera(-1);
@@ -197,9 +197,9 @@
         {
             // Deactivates the previous area before activating the new one; -1 means none, and
             // repeated calls with the same index reactivate it.
-            if((this.cameraIndex >= 0))
+            if(this.cameraIndex >= 0)
                 this.targetAreas[this.cameraIndex].Deactivate();
-            if((index >= 0))
+            if(index >= 0)
                 this.targetAreas[index].Activate();
             this.cameraIndex = index;
         }
@@ -217,7 +217,7 @@
 
         public virtual void OnGUI()
         {
-            if(!(aiming))
+            if(!aiming)
                 if(walked) {
                     GUI.DrawTexture(new Rect((Screen.width / 2) - 4, (Screen.height / 2) - 4, 8, 8), this.crosshair, ScaleMode.StretchToFill);
                 }
@@ -227,7 +227,7 @@
         public virtual void LateUpdate()
         {
             // Escape is ignored while a dialog is open.
-            if(Input.GetKeyDown("escape") && !(StateManager.Get("dialog"))) {
+            if(Input.GetKeyDown("escape") && !StateManager.Get("dialog")) {
                 StateManager.Set("menu", !StateManager.Get("menu"));
             }
         }

@@ -17,10 +17,10 @@
         public virtual void Update() {
             // Press keeps the button down for 0.05 s; it pops back up unless Press is called again
             // each frame.
-            if((this.state && !((this.timer >= Time.time))))
+            if(this.state && this.timer < Time.time)
                 this.state = false;
             // Animations restart only when the state changes, not every frame.
-            if((this.lastState != this.state)) {
+            if(this.lastState != this.state) {
                 this.lastState = this.state;
                 this.animation.Stop();
                 if(this.state)

@@ -13,13 +13,13 @@
         /// Enables every camera in the list; an empty list does nothing.
         /// </summary>
         public virtual void Activate() {
-            for (int i = 0; (i < this.targetCameras.Count); i++) {
+            for (int i = 0; i < this.targetCameras.Count; i++) {
                 this.targetCameras[i].enabled = true;
             }
         }
         
         public virtual void Deactivate() {
-            for (int i = 0; (i < this.targetCameras.Count); i++) {
+            for (int i = 0; i < this.targetCameras.Count; i++) {
                 this.targetCameras[i].enabled = false;
             }
         }
