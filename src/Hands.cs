@@ -20,7 +20,6 @@ public class Hands : MonoBehaviour {
 
 	//local variables
 	private GameObject currentGun ;
-	private Gun gunControl ;
 
 	//quaternion and vector3 stuffs
 	private Vector2 handAdjustment ;
@@ -256,14 +255,12 @@ public class Hands : MonoBehaviour {
 
 		//set the parent to the new gun
 		currentGun.transform.parent = gunParent ;
-
-		gunControl = currentGun.GetComponent<Gun>() ;
 		
 	}
 
 	public void OnGUI () {
 	// Shown only while lungsTimer is in the future.
-	if(!(lungsTimer <= Time.time) && PlayerControl.okayToWork){
+	if(lungsTimer > Time.time && PlayerControl.okayToWork){
 		GUI.BeginGroup(new Rect(Screen.width/2 - 92, 10, 185, 147));
 		if(breathing) GUI.DrawTexture( new Rect( 0 , 0 , 185 , 147) , lungsFrameInactiv ) ;
 		else GUI.DrawTexture( new Rect( 0 , 0 , 185 , 147) , lungsFrame ) ;

@@ -188,7 +188,7 @@
         public virtual float RemapAngle(float angle)
         {
             // Maps 0..360 to -180..180, e.g. 350 becomes -10.
-            if(!(angle <= 180))
+            if(angle > 180)
                 angle = (-1 * (360 - angle));
             return angle;
         }
@@ -208,7 +208,7 @@
         {
             // Angles up to 180 count as positive and clamp to 0..max; larger ones count as
             // negative and clamp to 360-max..360, e.g. max 15 turns 300 into 345.
-            if(!(angle > 180))
+            if(angle <= 180)
                 angle = Mathf.Clamp(angle, 0f, max);
             else
                 angle = Mathf.Clamp(angle, (360 - max), 360f);

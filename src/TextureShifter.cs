@@ -34,7 +34,7 @@ public class TextureShifter : MonoBehaviour {
 	public void Start () {
 
 		//find the path of the project and append /images/
-		var pathArr = Application.dataPath.Split("/"[0]);
+		var pathArr = Application.dataPath.Split('/');
 		path = "" ;
 		
 		// The last segment of the data path is dropped, so "images/" sits beside the data folder,
